@@ -1,0 +1,177 @@
+using UnityEngine;
+using System;
+
+public class IAP : MonoBehaviour 
+{
+		private PurchasableItem[] items;
+		public Font font;
+
+		public bool failed = false;
+		public bool completed;
+		public GameObject iapScreen;
+		private GameObject warn;
+		public Camera BGCam;
+		public Texture tf;
+		private GameObject save;
+	
+		private Rect windowRect = new Rect (Screen.width * 0.1f, Screen.height * 0.35f, Screen.width * 0.8f, Screen.height * 0.3f);
+
+		void Start () 
+		{
+		if (Resources.Load ("unibillInventory.json") == null) {
+			Debug.LogError ("You must define your purchasable inventory within the inventory editor!");
+			gameObject.SetActive (false);
+			return;
+		}
+				
+		// Hook into unibill events
+		Unibiller.onBillerReady += onBillerReady;
+		Unibiller.onTransactionsRestored += onTransactionsRestored;
+				
+		// Game specific events
+				
+		Unibiller.onPurchaseCancelled += onCancelled;
+		Unibiller.onPurchaseFailed += onFailed;
+		Unibiller.onPurchaseCompleteEvent += onPurchased;
+		
+		Unibiller.Initialise ();	
+		save = GameObject.FindGameObjectWithTag ("save");
+		}
+
+		private void onBillerReady(UnibillState state)
+		{
+				Debug.Log ("onBillerReady:" + state);
+				initCombobox ();
+				Unibiller.clearTransactions();
+		}
+
+		private void onTransactionsRestored (bool success)
+		{
+				Debug.Log ("Transactions restored.");
+		}
+
+		private void onPurchased(PurchaseEvent e)
+		{
+		Debug.Log("**************** inside IAP.cs***********");
+		Debug.Log( "Purchase OK: " + e.PurchasedItem.Id );
+			Debug.Log( "Receipt: " + e.Receipt );
+		Debug.Log(String.Format("{0} has now been purchased {1} times.", e.PurchasedItem.name, Unibiller.GetPurchaseCount(e.PurchasedItem)));
+		if(e.PurchasedItem.Id.Equals("com.telrerio.animateme.penguinIAP") || e.PurchasedItem.Id.Equals("com.telrerio.animateme.penguin") ){
+			
+			PlayerPrefsX.SetBool("penguinPurchased",true);
+
+			GameObject dec = GameObject.FindGameObjectWithTag("decider");
+			if(dec != null){
+				Destroy(GameObject.FindGameObjectWithTag("IAPClone"));
+				Camera.main.GetComponent<Menu>().completed = true;
+				Camera.main.GetComponent<Menu>().isIapPurchase = false;
+				Camera.main.GetComponent<Menu>().penguinPurchased = true;
+				Camera.main.GetComponent<Menu>().callNo = 0;
+				Camera.main.GetComponent<Menu>().bt4.normal.background = Camera.main.GetComponent<Menu>().penSwitchNew;
+				Camera.main.GetComponent<Menu>().bt8.normal.background = Camera.main.GetComponent<Menu>().penSwitchPre;
+				GameObject label = GameObject.Find("price");
+				label.GetComponent<TextMesh>().text = "Back";
+				GameObject BG = GameObject.FindGameObjectWithTag("BG");
+				BG.GetComponent<SpriteRenderer>().sprite = Camera.main.GetComponent<Menu>().sppr1;
+				iapScreen = GameObject.FindGameObjectWithTag("IAP");
+				GameObject.FindGameObjectWithTag("iapQ").GetComponent<BoxCollider2D>().enabled = true;
+				iapScreen.transform.parent.gameObject.SetActive(false);
+				
+			}else{
+				GameObject.FindGameObjectWithTag("iapQ").GetComponent<BoxCollider2D>().enabled = true;
+				GameObject label = GameObject.Find("price");
+				label.GetComponent<TextMesh>().text = "Back";
+			}
+		}
+		if(e.PurchasedItem.Id.Equals("com.telrerio.animateme.roboIAP")|| e.PurchasedItem.Id.Equals("com.telrerio.animateme.robo") ){
+			
+			PlayerPrefsX.SetBool("roboPurchased",true);
+			
+			GameObject dec = GameObject.FindGameObjectWithTag("decider");
+			if(dec != null){
+				Destroy(GameObject.FindGameObjectWithTag("IAPClone"));
+				Camera.main.GetComponent<Menu>().completed = true;
+				Camera.main.GetComponent<Menu>().isIapPurchase = false;
+				Camera.main.GetComponent<Menu>().roboPurchased = true;
+				Camera.main.GetComponent<Menu>().callNo = 0;
+				Camera.main.GetComponent<Menu>().bt2.normal.background = Camera.main.GetComponent<Menu>().roboSwitchNew;
+				Camera.main.GetComponent<Menu>().bt6.normal.background = Camera.main.GetComponent<Menu>().roboSwitchPre;
+				GameObject label = GameObject.Find("price");
+				label.GetComponent<TextMesh>().text = "Back";
+				GameObject BG = GameObject.FindGameObjectWithTag("BG");
+				BG.GetComponent<SpriteRenderer>().sprite = Camera.main.GetComponent<Menu>().sppr1;
+				GameObject.FindGameObjectWithTag("iapQ").GetComponent<BoxCollider2D>().enabled = true;
+				iapScreen = GameObject.FindGameObjectWithTag("IAP");
+				iapScreen.transform.parent.gameObject.SetActive(false);
+				
+				
+			}else{
+				GameObject.FindGameObjectWithTag("iapQ").GetComponent<BoxCollider2D>().enabled = true;
+				GameObject label = GameObject.Find("price");
+				label.GetComponent<TextMesh>().text = "Back";
+			}
+		}
+		}
+
+		private void onCancelled(PurchasableItem item)
+		{
+				Debug.Log ("Purchase cancelled: " + item.Id);
+				GameObject dec = GameObject.FindGameObjectWithTag("decider");
+				if(dec != null){
+					Destroy(GameObject.FindGameObjectWithTag("IAPClone"));
+					Camera.main.GetComponent<Menu>().completed = true;
+					Camera.main.GetComponent<Menu>().isIapPurchase = false;
+					Camera.main.GetComponent<Menu>().callNo = 0;		
+					GameObject BG = GameObject.FindGameObjectWithTag("BG");
+					BG.GetComponent<SpriteRenderer>().sprite = Camera.main.GetComponent<Menu>().sppr1;
+					GameObject.FindGameObjectWithTag("iapQ").GetComponent<BoxCollider2D>().enabled = true;
+					iapScreen = GameObject.FindGameObjectWithTag("IAP");
+					iapScreen.transform.parent.gameObject.SetActive(false);
+				}else{
+					GameObject.FindGameObjectWithTag("iapQ").GetComponent<BoxCollider2D>().enabled = true;
+				}
+				
+		}
+
+		private void onFailed(PurchasableItem item)
+		{
+		Debug.Log ("Purchase failed:: " + item.Id);
+		
+		GameObject dec = GameObject.FindGameObjectWithTag("decider");
+		if(dec != null) 
+			{
+			Debug.Log("isj iap.cs  failed="+failed);
+			if(!failed){
+				Camera.main.GetComponent<Menu>().startWarningWait();
+			}
+			}
+		else
+			{	
+			save = GameObject.FindGameObjectWithTag("save");
+			if(!save.GetComponent<Save_Worm>().failed){
+				save.GetComponent<Save_Worm>().startWarningWait();
+				}
+			}
+		}
+
+		private void initCombobox()
+		{
+				items  = Unibiller.AllPurchasableItems; 
+				PlayerPrefs.SetString("penguin_price",items[0].localizedPriceString);
+				PlayerPrefs.SetString("robo_price",items[1].localizedPriceString);
+		}
+				
+		public void Update()
+		{
+		
+		}
+		
+		void OnGUI ()
+		{
+		 if (failed) 
+			{
+			GUI.DrawTexture(new Rect (Screen.width * 0.25f,Screen.height * 0.25f,Screen.width * 0.5f, Screen.height * 0.5f),tf,ScaleMode.StretchToFill,true);
+			}
+		}
+
+}
