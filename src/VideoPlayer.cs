@@ -31,7 +31,6 @@ public class VideoPlayer : MonoBehaviour {
 	}
 	
 	void Show(){
-		if(renderer != null)
-			renderer.material.mainTexture = frames[current];
+		renderer.material.mainTexture = frames[current];
 	}
 }

@@ -12,18 +12,15 @@ public class move_worm : MonoBehaviour {
 	GameObject save;
 	
 	void Start () {
-		if(Plane != null)
-			dotted = Plane.renderer.material;
+		dotted = Plane.renderer.material;
 		glow = (Material)Resources.Load ("glow");
 		save = GameObject.FindGameObjectWithTag ("save");
 	}
 	void OnMouseDown(){
 		if (Input.touchCount < 2) {
 			isTouching = true;
-			if(Plane != null)
-				Plane.renderer.material = glow;
-			if(save != null)
-				save.GetComponent<Save_Worm> ().saveFlag = true;
+			Plane.renderer.material = glow;
+			save.GetComponent<Save_Worm> ().saveFlag = true;
 		}
 	}
 	
@@ -37,7 +34,6 @@ public class move_worm : MonoBehaviour {
 	}
 	void OnMouseUp(){
 		isTouching = false;
-		if(Plane != null)
-			Plane.renderer.material = dotted;
+		Plane.renderer.material = dotted;
 	}
 }
