@@ -10,8 +10,7 @@ using System.Collections.Generic;
 using System.Text.Json;
 
 public enum UnibillState {
-	SUCCESS,
-	CRITICAL_ERROR
+	SUCCESS
 }
 
 /// <summary>
@@ -52,22 +51,10 @@ public static class Unibiller {
 	static PurchasableItem[] items = new PurchasableItem[0];
 	static bool ready;
 
-	/// <summary>
-	/// Reads the inventory, becomes ready and raises onBillerReady. Without a readable inventory
-	/// it stays not ready and reports CRITICAL_ERROR.
-	/// </summary>
+	// Reads the inventory, becomes ready and raises onBillerReady.
 	public static void Initialise() {
-		TextAsset inventory = Resources.Load("unibillInventory.json") as TextAsset;
-		PurchasableItem[] parsed = inventory == null ? null : Parse(inventory.text);
-		if (parsed == null) {
-			items = new PurchasableItem[0];
-			ready = false;
-			Debug.Log("Unibiller: no readable inventory");
-			if (onBillerReady != null)
-				onBillerReady(UnibillState.CRITICAL_ERROR);
-			return;
-		}
-		items = parsed;
+		TextAsset inventory = (TextAsset)Resources.Load("unibillInventory.json");
+		items = Parse(inventory.text);
 		ready = true;
 		if (onBillerReady != null)
 			onBillerReady(UnibillState.SUCCESS);
@@ -88,21 +75,9 @@ public static class Unibiller {
 		return 0;
 	}
 
-	/// <summary>
-	/// Always unpaid: raises onPurchaseFailed for the item. An id not in the inventory only logs.
-	/// </summary>
+	// Always unpaid: raises onPurchaseFailed for the item.
 	public static void initiatePurchase(string purchasableId) {
-		PurchasableItem item = null;
-		foreach (PurchasableItem i in items) {
-			if (i.Id == purchasableId) {
-				item = i;
-				break;
-			}
-		}
-		if (item == null) {
-			Debug.Log("Unibiller: unknown item " + purchasableId);
-			return;
-		}
+		PurchasableItem item = Array.Find(items, i => i.Id == purchasableId);
 		if (onPurchaseFailed != null)
 			onPurchaseFailed(item);
 	}
@@ -120,19 +95,15 @@ public static class Unibiller {
 
 	// { "items": [ { "id": "...", "name": "...", "price": "$0.99" }, ... ] }, in store order.
 	static PurchasableItem[] Parse(string json) {
-		try {
-			using (JsonDocument doc = JsonDocument.Parse(json)) {
-				List<PurchasableItem> list = new List<PurchasableItem>();
-				foreach (JsonElement e in doc.RootElement.GetProperty("items").EnumerateArray()) {
-					list.Add(new PurchasableItem(
-						e.GetProperty("id").GetString(),
-						e.GetProperty("name").GetString(),
-						e.GetProperty("price").GetString()));
-				}
-				return list.ToArray();
+		using (JsonDocument doc = JsonDocument.Parse(json)) {
+			List<PurchasableItem> list = new List<PurchasableItem>();
+			foreach (JsonElement e in doc.RootElement.GetProperty("items").EnumerateArray()) {
+				list.Add(new PurchasableItem(
+					e.GetProperty("id").GetString(),
+					e.GetProperty("name").GetString(),
+					e.GetProperty("price").GetString()));
 			}
-		} catch (Exception) {
-			return null;
+			return list.ToArray();
 		}
 	}
 }
