@@ -166,11 +166,6 @@ public class SaveOld : MonoBehaviour
             PreLoad();
         }
 
-        if (sceneNo == 10 || sceneNo == 11)
-        {
-            LoadScene();
-        }
-
         TheObject.SetActive(true);
 
 
@@ -183,10 +178,16 @@ public class SaveOld : MonoBehaviour
         }
 
         SaveToTimeline(0);
-        SaveToTimeline(1);
+        if (sceneNo != 6 && sceneNo != 7)
+            SaveToTimeline(1);
 
 
-        load(0);
+        load(1);
+
+        if (sceneNo == 10 || sceneNo == 11)
+        {
+            LoadScene();
+        }
     }
 
 
