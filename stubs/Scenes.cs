@@ -495,7 +495,7 @@ public static class Scenes
 
 		GameObject save = Obj("save", "save");
 		Save_Worm sw = save.AddComponent<Save_Worm>();
-		save.AddComponent<AudioSource>().clip = Clip("playMusic");
+		save.AddComponent<AudioSource>();
 
 		List<GameObject> ik = new List<GameObject>(fig.ik);
 		ik.Add(shadowGo);

@@ -131,7 +131,7 @@ namespace UnityEngine
 				float x = x1 + (x2 - x1) * i / 4, y = y1 + (y2 - y1) * i / 4;
 				TouchPhase phase = i == 0 ? TouchPhase.Began : i == 4 ? TouchPhase.Ended : TouchPhase.Moved;
 				Input.mouse = new Vector3(x, Screen.height - y, 0);
-				Input.touchList = new[] { new Touch { fingerId = 0, position = Input.mouse, phase = phase }, new Touch { fingerId = 1, position = Input.mouse, phase = phase } };
+				Input.touchList = new[] { new Touch { phase = phase }, new Touch { phase = phase } };
 				Frame();
 			}
 			Input.touchList = new Touch[0];

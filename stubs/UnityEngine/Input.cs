@@ -8,8 +8,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
-		public Vector2 position;
 		public TouchPhase phase;
 	}
 
@@ -32,6 +30,6 @@ namespace UnityEngine
 		public static int touchCount { get { return touchList.Length; } }
 		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-		public static float GetAxis(string axis) { return axis == "Mouse X" ? mouseMove.x : axis == "Mouse Y" ? mouseMove.y : 0; }
+		public static float GetAxis(string axis) { return axis == "Mouse X" ? mouseMove.x : 0; }
 	}
 }

@@ -29,7 +29,7 @@ namespace UnityEngine
 		public int height { get { return h; } }
 	}
 
-	public enum TextureFormat { RGB24 = 3, ARGB32 = 5, RGBA32 = 4 }
+	public enum TextureFormat { RGB24 }
 
 	public class Texture2D : Texture
 	{
@@ -175,10 +175,8 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
-		public bool isPlaying;
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 	}
 }
