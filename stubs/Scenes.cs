@@ -289,6 +289,7 @@ public static class Scenes
 		f.hip = f.hipHandle = Handle(f, "Hip_Joint", "IK", root, hipPos + V(0.7f * p, 0.25f * p), "HipPlane");
 		f.hip.transform.localScale = Vector3.one;   // the joints under it keep their own size
 		f.hip.transform.GetChild(0).localScale = V(1.5f, 1.5f, 0.02f);
+		f.hip.transform.localEulerAngles = V(0, 180, 0);   // the turntable's start yaw
 		f.spine = Handle(f, "Spine_IK", "IK", f.hip.transform, spinePos + V(-0.4f * p, 0.45f * p), "SpinePlane");
 		f.spine.AddComponent<SimpleIKSolver>();
 		List<Transform> made = new List<Transform>();
@@ -368,6 +369,7 @@ public static class Scenes
 		Text(Obj("no", "text", root, V(0, 3.2f, 0)), " ");
 		float up = pose % 2 == 1 ? 0.6f : 0f;
 		f.hipHandle = Handle(f, "Hip_IK", "IK", root, V(0.5f * p, 0.1f * p));
+		f.hipHandle.transform.localEulerAngles = V(0, 180, 0);   // the turntable's start yaw
 		GameObject neck = Handle(f, "Neck_IK", "IK", root, V(0.5f * p + 0.2f * p, 1.2f));
 		GameObject lFoot = Handle(f, "Lft_Foot_IK", "IK", root, V(-0.4f - 0.3f * p, -1.6f + 0.2f * up));
 		GameObject lHand = Handle(f, "Lft_Hand_IK", "IK", root, V(-1.4f + 0.2f * p, 0.3f + up));
@@ -452,7 +454,8 @@ public static class Scenes
 		Mesh(Obj("dummy", null, null, V(0, 0, -3.5f)));
 		ColliderPlane();
 
-		// The turntable: its control disc with a halo, and the collider that turns it.
+		// The turntable: its control disc with a halo, and the collider that turns it; the disc, the
+		// hip it turns and the robot's pelvis, which follows it, start at one yaw.
 		GameObject god = Obj("GOD_Control", "GOD_Control", null, V(0, -3.2f, 0));
 		god.transform.localEulerAngles = V(0, 180, 0);
 		god.transform.localScale = V(3, 0.2f, 3);
@@ -463,6 +466,7 @@ public static class Scenes
 		GOD turn = godCollider.AddComponent<GOD>();
 		turn.hip = fig.hipHandle;
 		turn.Plane = god;
+		if (fig.root.GetComponent<BipedIK>() != null) fig.root.GetComponent<BipedIK>().solvers.pelvis.target = god.transform;
 
 		// The two confirmations, each with its tick.
 		GameObject reset = Confirmation("Reset");

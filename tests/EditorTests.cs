@@ -34,8 +34,8 @@ public class EditorTests
 	// A handle for each character: the worm's and penguin's spine, the robot's left hand.
 	static string Handle(Save_Worm e) { return e.isRobo ? "Lft_Hand_IK" : "Spine_IK"; }
 
-	// The figure's pose: where every part is, how every Rotatable joint and the hip are turned
-	// (the robot's pelvis too).
+	// The figure's pose: where every part is, how every Rotatable joint, the hip and the turntable
+	// are turned (the robot's pelvis too).
 	static float[] Pose()
 	{
 		var p = new List<float>();
@@ -48,6 +48,7 @@ public class EditorTests
 		}
 		BipedIK b = fig.GetComponent<BipedIK>();
 		if (b != null) add(b.solvers.pelvis.rotationConstraint.rotation * Vector3.right);
+		add(GameObject.Find("GOD_Control").transform.rotation * Vector3.right);
 		return p.ToArray();
 	}
 
@@ -55,6 +56,15 @@ public class EditorTests
 	{
 		Assert.Equal(a.Length, b.Length);
 		for (int i = 0; i < a.Length; i++) Assert.True(Math.Abs(a[i] - b[i]) < 1e-3f, "value " + i + ": " + a[i] + " and " + b[i]);
+	}
+
+	// A turntable drag turns the hip it holds (the robot's Hip_IK) by 0.9 degrees a pixel.
+	static void Turn(Save_Worm e, float dx)
+	{
+		Transform hip = GameObject.Find(e.isRobo ? "Hip_IK" : "Hip_Joint").transform;
+		float yaw = hip.eulerAngles.y;
+		Drag("GOD_Collider", dx, 0);
+		Assert.Equal(((yaw - 0.9f * dx) % 360 + 360) % 360, hip.eulerAngles.y, 1);
 	}
 
 	static bool Differs(float[] a, float[] b) { return a.Length != b.Length || a.Where((v, i) => Math.Abs(v - b[i]) > 1e-3f).Any(); }
@@ -77,7 +87,7 @@ public class EditorTests
 	[Fact]
 	public void Job15_HandleFollowsThePointerAndTurntableTurnsTheHip()
 	{
-		Open(1);
+		Save_Worm e = Open(1);
 		Transform spine = GameObject.Find("Spine_IK").transform;
 		Renderer plane = GameObject.Find("SpinePlane").renderer;
 		Material dotted = plane.material;
@@ -93,12 +103,10 @@ public class EditorTests
 		Behaviour halo = (Behaviour)god.GetComponent("Halo");
 		bool lit = false;
 		Watch(() => lit |= halo.enabled);
-		Drag("GOD_Collider", 100, 0);
+		Turn(e, 100);
 		Assert.True(lit);
 		Assert.False(halo.enabled);
-		float turn = god.transform.eulerAngles.y;
-		Assert.NotEqual(180f, turn, 1);
-		Assert.Equal(turn, GameObject.Find("Hip_Joint").transform.eulerAngles.y, 2);
+		Assert.Equal(god.transform.eulerAngles.y, GameObject.Find("Hip_Joint").transform.eulerAngles.y, 2);
 		Play.NoErrors();
 	}
 
@@ -137,7 +145,7 @@ public class EditorTests
 	{
 		Save_Worm e = Open(sceneNo);
 		List<float[]> poses = Frames(e, 2);
-		Drag("GOD_Collider", 120, 0);
+		Turn(e, 120);
 		float[] turned = Pose();
 		Press("prev_off_retina");
 		Assert.Equal(1, e.currentSlot);
@@ -243,6 +251,7 @@ public class EditorTests
 		PlayerPrefsX.SetBool("penguinPurchased", true);
 		PlayerPrefsX.SetBool("roboPurchased", true);
 		Drag(Handle(e), 50, 50);
+		Drag("GOD_Collider", 60, 0);
 		List<float[]> poses = Walk(e);
 		Press("save_off_retina");
 		WaitSave();

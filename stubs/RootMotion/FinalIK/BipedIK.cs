@@ -1,6 +1,7 @@
 /*
  * Stand-in for the full-body IK plug-in's biped component: it only holds the solver targets the
- * game reads and writes (hands and feet, pelvis, spine). Nothing is solved.
+ * game reads and writes (hands and feet, pelvis, spine); the pelvis rotation follows its target
+ * transform each frame. Nothing is solved.
  */
 using UnityEngine;
 using System;
@@ -8,6 +9,11 @@ using System;
 namespace RootMotion.FinalIK {
 	public class BipedIK : MonoBehaviour {
 		public BipedIKSolvers solvers = new BipedIKSolvers();
+
+		// The pelvis constraint follows its target's rotation, when it has one.
+		void Update () {
+			if (solvers.pelvis.target != null) solvers.pelvis.rotationConstraint.rotation = solvers.pelvis.target.rotation;
+		}
 	}
 
 	/// <summary>
@@ -33,10 +39,11 @@ namespace RootMotion.FinalIK {
 	}
 
 	/// <summary>
-	/// The pelvis is held by a position and a rotation constraint.
+	/// The pelvis is held by a position and a rotation constraint; the rotation follows target.
 	/// </summary>
 	[Serializable]
 	public class BipedPelvisTarget {
+		public Transform target;
 		public BipedPositionConstraint positionConstraint = new BipedPositionConstraint();
 		public BipedRotationConstraint rotationConstraint = new BipedRotationConstraint();
 	}
