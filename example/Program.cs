@@ -1,5 +1,6 @@
-// The host's part: loads the player preferences, starts the game on its first scene, splash, and
-// feeds it one command a line from standard input, printing what the game prints.
+// The host's part: loads the player preferences, starts the game on its first scene, splash (or the
+// scene named after the prefs file), and feeds it one command a line from standard input, printing
+// what the game prints.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -13,7 +14,7 @@ static class Program
 		string prefs = args.Length > 0 ? args[0] : "playerprefs.txt";
 		Host.Reset();
 		Host.LoadPrefs(prefs);
-		Host.Load("splash");
+		Host.Load(args.Length > 1 ? args[1] : "splash");
 		string line;
 		while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
 		{

@@ -1,5 +1,6 @@
 /*
- * Stand-in for the Unity scene files (splash, Menu, worm3, penguin8, robo8), which are not written.
+ * Stand-in for the Unity scene files (splash, Menu, worm3, penguin8, robo8), which are not written,
+ * and a scene for each script no scene loads (SaveOld, SaveOld1, Timeline), named after it.
  * The engine stand-in calls Scenes.Build(name) from Application.LoadLevel once the old scene is
  * gone; every GameObject made here joins the new scene in creation order. Each scene holds the
  * objects the scripts find or are handed in the inspector, with their names, tags, components,
@@ -26,6 +27,9 @@ public static class Scenes
 			case "worm3": EditorScene(Worm, "Worm"); break;
 			case "penguin8": EditorScene(Penguin, "Penguin"); break;
 			case "robo8": EditorScene(Robot, "Robot"); break;
+			case "SaveOld": SaveOldScene(); break;
+			case "SaveOld1": SaveOld1Scene(); break;
+			case "Timeline": Obj("Timeline").AddComponent<Timeline>().temp = Tex("temp"); break;
 			default: throw new ArgumentException("There is no scene named '" + name + "'.", "name");
 		}
 	}
@@ -548,5 +552,68 @@ public static class Scenes
 		t.AddComponent<BoxCollider>();
 		t.AddComponent<tick>();
 		return c;
+	}
+
+	// ---------------------------------------------------------------------------------------
+	// The old editors: SaveOld and SaveOld1
+	// ---------------------------------------------------------------------------------------
+
+	static readonly string[] BipedHandles = { "Hip_IK", "Neck_IK", "Lft_Foot_IK", "Lft_Hand_IK", "Rght_Foot_IK", "Rght_Hand_IK" };
+	static readonly Vector3[] BipedPlaces = { V(0, 0), V(0, 1.2f), V(-0.4f, -1.6f), V(-1.4f, 0.3f), V(0.4f, -1.6f), V(1.4f, 0.3f) };
+
+	// The old editors' figure (tag Player): its joint holder holds the Rotatable joints, the body
+	// beside it has a renderer, and its BipedIK's targets are where the pose puts the handles.
+	static GameObject OldFigure(string name, string holder, int pose)
+	{
+		GameObject fig = Obj(name, "Player", null, V(0, -0.8f, 0));
+		Transform joint = Obj(holder, null, fig.transform).transform;
+		foreach (string bone in new[] { "Spine_Joint", "Head_Joint" })
+		{
+			joint = Obj(bone, "Rotatable", joint, V(0, 0.5f)).transform;
+			joint.localEulerAngles = V(0, 0, 10 * pose);
+		}
+		Mesh(Obj("Robot_Body", null, fig.transform, V(0, 0.3f, 0)));
+		Vector3[] at = new Vector3[6];
+		for (int i = 0; i < 6; i++) at[i] = BipedPlaces[i] + V(0.3f * pose, 0.2f * pose);
+		BipedIKSolvers s = fig.AddComponent<BipedIK>().solvers;
+		s.pelvis.positionConstraint.position = at[0];
+		s.spine.IKPosition = at[1];
+		s.leftFoot.IKPosition = at[2];
+		s.leftHand.IKPosition = at[3];
+		s.rightFoot.IKPosition = at[4];
+		s.rightHand.IKPosition = at[5];
+		return fig;
+	}
+
+	// The figure, its six handles (tag IK) at the start pose, and the frame labels.
+	static GameObject OldEditor(string holder)
+	{
+		GameObject fig = OldFigure("Robot", holder, 0);
+		for (int i = 0; i < 6; i++) Obj(BipedHandles[i], "IK", null, BipedPlaces[i]);
+		Obj("slotNo", null, null, V(-7, 4.5f)).AddComponent<GUIText>();
+		Obj("maxSlot", null, null, V(-7, 4)).AddComponent<GUIText>();
+		return fig;
+	}
+
+	// SaveOld, with the example copies of scenes 6 and 7 switched off under c4, and the object
+	// tagged test that hands frames back to it.
+	static void SaveOldScene()
+	{
+		OldEditor("Hip_Joint");
+		GameObject c4 = Obj("c4", "c4");
+		for (int i = 1; i <= 3; i++) OldFigure(i.ToString(), "Hip_Joint", i).transform.parent = c4.transform;
+		foreach (Transform copy in c4.transform) copy.gameObject.SetActive(false);
+		GameObject editor = Obj("SaveOld");
+		Textures(editor.AddComponent<SaveOld>(), @"next_on next_off prev_on prev_off reset_on reset_off
+			play_on play_off save_on save_off home_on home_off button_panel");
+		Obj("test", "test").AddComponent<test>().t = editor;
+	}
+
+	static void SaveOld1Scene()
+	{
+		GameObject fig = OldEditor("Full_Body_Joint");
+		SaveOld1 editor = Obj("SaveOld1").AddComponent<SaveOld1>();
+		editor.bipedIK = fig.GetComponent<BipedIK>();
+		Textures(editor, "next_on next_off prev_on prev_off play_on play_off");
 	}
 }

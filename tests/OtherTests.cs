@@ -1,62 +1,20 @@
-using System.IO;
 using System.Linq;
 using RootMotion.FinalIK;
 using UnityEngine;
 using Xunit;
 
-// The shadow, and the components no scene loads (Timeline, SaveOld, SaveOld1, test): each test
-// builds the objects the component finds by name and tag, then clicks at the rects it draws.
+// The shadow in worm3, and the scripts no scene of the game loads (Timeline, SaveOld, SaveOld1,
+// test), each in the scene named after it: clicks at the rects they draw.
 public class OtherTests
 {
-	static readonly string[] Biped = { "Hip_IK", "Neck_IK", "Lft_Foot_IK", "Lft_Hand_IK", "Rght_Foot_IK", "Rght_Hand_IK" };
-
-	static GameObject Obj(string name, string tag = null, Transform parent = null)
-	{
-		var go = new GameObject(name);
-		if (tag != null) go.tag = tag;
-		go.transform.parent = parent;
-		return go;
-	}
-
-	static T Tex<T>(T c, params string[] fields) where T : Component
-	{
-		foreach (string f in fields) typeof(T).GetField(f).SetValue(c, new Texture2D(4, 4) { name = f });
-		return c;
-	}
-
 	static Vector3 At(string name) { return GameObject.Find(name).transform.position; }
 
 	static void ClickIn(string texture) { Rect r = Play.Find(texture); Host.Click(r.x + 10, r.y + 10); }
 
-	// The figure (tag Player, BipedIK) with a ghosted body and a Rotatable joint under its
-	// first child, the six biped handles (tag IK) beside it, and the two frame labels.
-	static GameObject Figure(string first)
+	static SaveOld Old(int sceneNo)
 	{
-		Obj("slotNo").AddComponent<GUIText>();
-		Obj("maxSlot").AddComponent<GUIText>();
-		GameObject player = Obj("Player", "Player");
-		player.AddComponent<BipedIK>();
-		Obj("Knee", "Rotatable", Obj(first, null, player.transform).transform);
-		Obj("Body", null, player.transform).AddComponent<MeshRenderer>();
-		for (int i = 0; i < Biped.Length; i++) Obj(Biped[i], "IK").transform.position = new Vector3(i, 1, 0);
-		return player;
-	}
-
-	static SaveOld Old(int sceneNo, int examples = 0)
-	{
-		if (sceneNo != 0) Play.Reset(sceneNo);
-		GameObject player = Figure("Hip_Joint"), c4 = Obj("c4holder", "c4");
-		for (int n = 1; n <= examples; n++)
-		{
-			var ex = (GameObject)Object.Instantiate(player);
-			ex.transform.parent = c4.transform;
-			ex.GetComponent<BipedIK>().solvers.leftFoot.IKPosition = new Vector3(n, 5, 0);
-			ex.transform.FindChild("Hip_Joint").FindChild("Knee").localRotation = Quaternion.Euler(0, 0, 10 * n);
-		}
-		var old = Tex(Obj("old").AddComponent<SaveOld>(), "next_on", "next_off", "prev_on", "prev_off", "reset_on", "reset_off",
-			"play_on", "play_off", "save_on", "save_off", "home_on", "home_off", "button_panel");
-		Host.Frame();
-		return old;
+		Play.Open("SaveOld", sceneNo);
+		return Play.Get<SaveOld>("SaveOld");
 	}
 
 	[Fact]
@@ -74,9 +32,7 @@ public class OtherTests
 	[Fact]
 	public void Job33_TimelineOnlyTheFirstButtonLogs()
 	{
-		Play.Reset();
-		Obj("timeline").AddComponent<Timeline>().temp = new Texture2D(4, 4) { name = "temp" };
-		Host.Frame();
+		Play.Open("Timeline");
 		Host.Click(10 + 170, 330 + 10);
 		Assert.DoesNotContain("BP", Host.Log);
 		Host.Click(10 + 50, 330 + 50);
@@ -94,7 +50,7 @@ public class OtherTests
 		ClickIn("next_off");
 		Assert.Equal(2, old.saveNo);
 		Assert.Equal("Frame:2/2", GameObject.Find("slotNo").guiText.text);
-		Assert.Equal("Clone1", GameObject.Find("c4holder").transform.GetChild(0).name);
+		Assert.NotNull(GameObject.Find("c4").transform.FindChild("Clone1"));
 		Assert.Equal(2, GameObject.Find("Shadow2").layer);
 		ClickIn("prev_off");
 		Assert.Equal(first, hip.position);
@@ -119,23 +75,24 @@ public class OtherTests
 	[Fact]
 	public void Job34_ExampleFramesComeFromC4AndSavedFramesFromPrefs()
 	{
-		SaveOld old = Old(6, 2);
-		Assert.Equal(2, old.saveNo);
-		Assert.Equal(new Vector3(1, 5, 0), At("Lft_Foot_IK"));
-		Assert.Equal(new Vector3(2, 5, 0), old.saveArray[2].savePositions[2]);
+		Play.Reset(6);
+		Host.Load("SaveOld");
+		Transform c4 = GameObject.Find("c4").transform;
+		Vector3[] feet = Enumerable.Range(1, 3).Select(n => c4.FindChild(n.ToString()).GetComponent<BipedIK>().solvers.leftFoot.IKPosition).ToArray();
+		Host.Wait(0.5f);
+		SaveOld old = Play.Get<SaveOld>("SaveOld");
+		Assert.Equal(3, old.saveNo);
+		Assert.Equal(feet[0], At("Lft_Foot_IK"));
+		Assert.Equal(feet[1], old.saveArray[2].savePositions[2]);
 		Assert.Equal(Quaternion.Euler(0, 0, 20), old.saveArray[2].saveRotations[0]);
 		ClickIn("save_off");
-		string prefs = Path.GetTempFileName();
-		Host.SavePrefs(prefs);
-		Play.Reset();
-		Host.LoadPrefs(prefs);
-		File.Delete(prefs);
 		PlayerPrefs.SetInt("sceneNo", 10);
-		old = Old(0);
-		Assert.Equal(2, old.saveNo);
-		Assert.Equal(new Vector3(1, 5, 0), At("Lft_Foot_IK"));
-		Assert.Equal(Quaternion.Euler(0, 0, 10), GameObject.Find("Knee").transform.localRotation);
-		Assert.Equal(new Vector3(2, 5, 0), old.saveArray[2].savePositions[2]);
+		Play.Load("SaveOld");
+		old = Play.Get<SaveOld>("SaveOld");
+		Assert.Equal(3, old.saveNo);
+		Assert.Equal(feet[0], At("Lft_Foot_IK"));
+		Assert.Equal(Quaternion.Euler(0, 0, 10), GameObject.Find("Spine_Joint").transform.localRotation);
+		Assert.Equal(feet[1], old.saveArray[2].savePositions[2]);
 		Play.NoErrors();
 	}
 
@@ -146,8 +103,7 @@ public class OtherTests
 		ClickIn("next_off");
 		Host.Wait(0.2f);
 		ClickIn("next_off");
-		var back = Obj("server", "test").AddComponent<test>();
-		back.t = old.gameObject;
+		var back = Play.Get<test>("test");
 		old.SaveToServer();
 		SaveArray1[] frames = old.saveArray;
 		ClickIn("reset_off");
@@ -160,9 +116,9 @@ public class OtherTests
 		var editor = Play.Get<Save_Worm>("save");
 		ClickIn("next_off_retina");
 		Assert.Equal(2, editor.saveNo);
-		var sink = Obj("old").AddComponent<SaveOld>();
+		var sink = new GameObject("old").AddComponent<SaveOld>();
 		sink.enabled = false;
-		back = Obj("server", "test").AddComponent<test>();
+		back = new GameObject("server") { tag = "test" }.AddComponent<test>();
 		back.t = sink.gameObject;
 		editor.SaveToServer();
 		back.load();
@@ -176,18 +132,15 @@ public class OtherTests
 	[Fact]
 	public void Job36_OldestEditorNextPreviousPlayWithGhostsFromFrameTwo()
 	{
-		Play.Reset();
-		GameObject player = Figure("Full_Body_Joint");
-		var ed = Tex(Obj("oldest").AddComponent<SaveOld1>(), "next_on", "next_off", "prev_on", "prev_off", "play_on", "play_off");
-		ed.bipedIK = player.GetComponent<BipedIK>();
-		Host.Frame();
+		Play.Open("SaveOld1");
+		var ed = Play.Get<SaveOld1>("SaveOld1");
 		Transform hip = GameObject.Find("Hip_IK").transform;
 		hip.position = new Vector3(3, 3, 0);
 		ClickIn("next_off");
 		Assert.Equal("Current Frame:2", GameObject.Find("slotNo").guiText.text);
 		Assert.Equal("Total Frames:2", GameObject.Find("maxSlot").guiText.text);
 		GameObject ghost = GameObject.Find("Shadow2");
-		Assert.Equal(0.2f, ghost.transform.FindChild("Body").renderer.material.color.a);
+		Assert.Equal(0.2f, ghost.transform.FindChild("Robot_Body").renderer.material.color.a);
 		Assert.Equal(2, ghost.layer);
 		hip.position = new Vector3(4, 4, 0);
 		Host.Wait(0.2f);
