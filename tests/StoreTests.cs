@@ -5,12 +5,11 @@ using Xunit;
 
 public class StoreTests
 {
-	// The menu with the penguin's (tile row 1) or the robot's (row 2) store screen open.
+	// The menu with the penguin's (tile row 1) or the robot's (row 2) store screen just opened.
 	static Menu OpenStore(bool robot = false)
 	{
 		Play.Open("Menu");
 		Host.Click(368, robot ? 903 : 536);
-		Host.Frame();
 		Assert.NotNull(GameObject.FindGameObjectWithTag("IAPClone"));
 		return Camera.main.GetComponent<Menu>();
 	}
@@ -109,16 +108,16 @@ public class StoreTests
 	public void Job12_CloseButtonClosesTheStoreButNotDuringTheFailurePicture()
 	{
 		OpenStore();
-		Camera.main.GetComponent<IAP>().failed = true;
-		Host.Tap("close");
-		Assert.Contains("not closing", Host.Log);
-		Assert.True(StoreOpen);
-		Camera.main.GetComponent<IAP>().failed = false;
 		Host.Tap("close");
 		Assert.False(StoreOpen);
 		Assert.Null(GameObject.FindGameObjectWithTag("IAPClone"));
 		Host.Frame();
 		Assert.True(Play.Shows("texture scene1"));
+		Host.Click(368, 536);
+		Camera.main.GetComponent<IAP>().failed = true;
+		Host.Tap("close");
+		Assert.Contains("not closing", Host.Log);
+		Assert.True(StoreOpen);
 
 		Play.Open("worm3", 1);
 		Play.Click("PIAP_off");
@@ -136,6 +135,7 @@ public class StoreTests
 		for (int callNo = 1; callNo <= 2; callNo++)
 		{
 			OpenStore();
+			Host.Frame();
 			var gate = GameObject.Find("iapQ").GetComponent<IAP_Penguin>();
 			GameObject prompt = MenuTests.Gate(gate.reset, gate.genPG, callNo);
 			gate.callNo = callNo;

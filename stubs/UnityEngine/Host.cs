@@ -49,11 +49,12 @@ namespace UnityEngine
 			Coroutines.Clear();
 			Application.loadedLevelName = scene;
 			Scenes.Build(scene);
+			GUI.BeginFrame();
 		}
 
-		public static void Frame()
+		// Start of each live behaviour that has not started, as before a frame's input and Update.
+		static void StartPending()
 		{
-			Time.frameCount++;
 			for (int pass = 0; pass < 10; pass++)
 			{
 				var fresh = Behaviours().Where(b => !b.started).ToList();
@@ -61,6 +62,12 @@ namespace UnityEngine
 				foreach (MonoBehaviour b in fresh)
 					if (!b.started && Live(b)) { b.started = true; Call(b, "Start"); }
 			}
+		}
+
+		public static void Frame()
+		{
+			Time.frameCount++;
+			StartPending();
 			foreach (MonoBehaviour b in Behaviours()) if (b.started && Live(b)) Call(b, "Update");
 			Coroutines.Run(false);
 			GUI.BeginFrame();
@@ -94,6 +101,7 @@ namespace UnityEngine
 		public static string Tap(string name)
 		{
 			string why;
+			StartPending();
 			GameObject go = Pointed(name, out why);
 			if (go == null) return why;
 			Send(go, "OnMouseDown");
@@ -107,6 +115,7 @@ namespace UnityEngine
 		public static string Drag(string name, float dx, float dy)
 		{
 			string why;
+			StartPending();
 			GameObject go = Pointed(name, out why);
 			if (go == null) return why;
 			Send(go, "OnMouseDown");
