@@ -470,7 +470,8 @@ public static class Scenes
 		GOD turn = godCollider.AddComponent<GOD>();
 		turn.hip = fig.hipHandle;
 		turn.Plane = god;
-		if (fig.root.GetComponent<BipedIK>() != null) fig.root.GetComponent<BipedIK>().solvers.pelvis.target = god.transform;
+		BipedIK biped = fig.root.GetComponent<BipedIK>();
+		if (biped != null) biped.solvers.pelvis.target = god.transform;
 
 		// The two confirmations, each with its tick.
 		GameObject reset = Confirmation("Reset");
@@ -519,7 +520,7 @@ public static class Scenes
 		sw.BPlabels = bpLabels;
 		sw.tutLabels = tutLabels;
 		sw.laik = fig.root.GetComponent<LookAtIK>();
-		sw.bipedIK = fig.root.GetComponent<BipedIK>();
+		sw.bipedIK = biped;
 		sw.vTurn = s.vTurn; sw.vHipIK = s.vHipIK; sw.vLFtIK = s.vLFtIK; sw.vRFtIK = s.vRFtIK;
 		sw.vLhdIK = s.vLhdIK; sw.vRHdIK = s.vRHdIK; sw.vNckIK = s.vNckIK;
 		sw.IAP = s.iap;
@@ -601,8 +602,12 @@ public static class Scenes
 	{
 		OldEditor("Hip_Joint");
 		GameObject c4 = Obj("c4", "c4");
-		for (int i = 1; i <= 3; i++) OldFigure(i.ToString(), "Hip_Joint", i).transform.parent = c4.transform;
-		foreach (Transform copy in c4.transform) copy.gameObject.SetActive(false);
+		for (int i = 1; i <= 3; i++)
+		{
+			GameObject copy = OldFigure(i.ToString(), "Hip_Joint", i);
+			copy.transform.parent = c4.transform;
+			copy.SetActive(false);
+		}
 		GameObject editor = Obj("SaveOld");
 		Textures(editor.AddComponent<SaveOld>(), @"next_on next_off prev_on prev_off reset_on reset_off
 			play_on play_off save_on save_off home_on home_off button_panel");

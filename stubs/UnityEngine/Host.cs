@@ -101,7 +101,6 @@ namespace UnityEngine
 		public static string Tap(string name)
 		{
 			string why;
-			StartPending();
 			GameObject go = Pointed(name, out why);
 			if (go == null) return why;
 			Send(go, "OnMouseDown");
@@ -115,7 +114,6 @@ namespace UnityEngine
 		public static string Drag(string name, float dx, float dy)
 		{
 			string why;
-			StartPending();
 			GameObject go = Pointed(name, out why);
 			if (go == null) return why;
 			Send(go, "OnMouseDown");
@@ -165,8 +163,10 @@ namespace UnityEngine
 			return lines;
 		}
 
+		// The object a mouse press goes to, once the frame's pending Start calls have run.
 		static GameObject Pointed(string name, out string why)
 		{
+			StartPending();
 			GameObject go = GameObject.Find(name);
 			why = null;
 			if (go == null) { why = "no active object named " + name; return null; }
