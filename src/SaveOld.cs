@@ -109,8 +109,8 @@ public class SaveOld : MonoBehaviour
         {
             cl = GameObject.FindGameObjectWithTag("c4");
         }
-
-        cl = GameObject.FindGameObjectWithTag("c4");
+        else
+            cl = GameObject.FindGameObjectWithTag("c4");
 
         bipedIK = GameObject.FindGameObjectWithTag("Player").GetComponent<BipedIK>();
         play = false;
@@ -242,7 +242,7 @@ public class SaveOld : MonoBehaviour
 
             u = 0;
 
-            while (u < 6)
+            while (u < 6 && u < IKobjects.Length)
             {
                 GameObject g = IKobjects[u];
                 Debug.Log("u:" + u + g.name);
@@ -431,13 +431,12 @@ public class SaveOld : MonoBehaviour
         for (int k = 0; k <= saveNo; k++)
         {
             Debug.Log(RotJoints.Length);
-            if (t <= RotJoints.Length)
+            for (t = 0; t < RotJoints.Length; t++)
             {
                 Debug.Log(t + "*" + RotJoints.Length);
 
 
                 saveArray[k].saveRotations[t] = Quaternion.identity;
-                t++;
             }
 
 
@@ -560,6 +559,10 @@ public class SaveOld : MonoBehaviour
         //Next save
         if (GUI.Button(new Rect(Screen.width * 0.8f, Screen.height * 0.74f, 110, 120), (!toggle[2]) ? next_off : next_on, "label"))
         {
+            // The ghosts are looked up up to shadowObj[saveNo + 2], so frames stop at 97.
+            if (currentSlot == saveNo && saveNo == 97)
+                return;
+
             StartCoroutine(wait(2));
 
 
@@ -576,6 +579,7 @@ public class SaveOld : MonoBehaviour
                 }
             }
 
+            bool added = currentSlot == saveNo;
             if (currentSlot == saveNo)
             {
 
@@ -588,14 +592,13 @@ public class SaveOld : MonoBehaviour
                 currentSlot++;
             }
 
-            if (currentSlot == saveNo)
+            if (added)
             {
                 save();
                 if (shadowObj[currentSlot - 1] != null)
                     shadowObj[currentSlot - 1].SetActive(true);
             }
-
-            if (currentSlot < saveNo)
+            else
             {
                 load(currentSlot);
 

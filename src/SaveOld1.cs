@@ -29,7 +29,7 @@ public class SaveOld1 : MonoBehaviour
 	private GameObject[] shadowObj = new GameObject[100];
 	/// <summary>
 	/// One pose record per frame number. Frames start at 1, so the frame buttons never write index
-	/// 0, and the 100 records cap frames at 99.
+	/// 0; Next stops at 97 frames.
 	/// </summary>
 	public SaveArray[] saveArray = new SaveArray[100];
 	/// <summary>
@@ -210,6 +210,11 @@ public class SaveOld1 : MonoBehaviour
 		//Next button
 		if (GUI.Button( new Rect(Screen.width - 65 * pixels, Screen.height/ 2 - 50 * pixels, 110 * (1/pixels), 110 * pixels),
 		                toggle[2] ? next_on : next_off, "label")) {
+			// The ghosts are looked up up to shadowObj[saveNo + 2], so frames stop at 97 and Next on
+			// the 97th does nothing.
+			if(currentSlot == saveNo && saveNo == 97){
+				return;
+			}
 			StartCoroutine(wait (2));
 			for (int c = 2; c <= saveNo; c++){
 				if (shadowObj[c] != null){
@@ -220,18 +225,19 @@ public class SaveOld1 : MonoBehaviour
 				}
 			}
 			// On the last frame Next appends one: with both values at 3, saveNo and currentSlot
-			// become 4 and save stores the current pose as frame 4. From frame 2 of 4, only
-			// currentSlot moves, and frame 3 is loaded.
+			// become 4 and save stores the current pose as frame 4. From frame 2 or 3 of 4, only
+			// currentSlot moves, and the next frame is loaded.
+			bool added = currentSlot == saveNo;
 			if(currentSlot == saveNo){
 				saveNo++;
 			}
 			if(currentSlot <= saveNo){
 				currentSlot++;
 			}
-			if(currentSlot == saveNo){
+			if(added){
 				save();
 			}
-			if(currentSlot < saveNo){
+			else{
 				load (currentSlot);
 				if (shadowObj[currentSlot + 2] != null){
 					shadowObj[currentSlot+2].SetActive(true);

@@ -387,7 +387,6 @@ public class Save_Worm : MonoBehaviour
 			Destroy(GameObject.FindGameObjectWithTag("clone1"));
 		}
 		
-		cl = GameObject.FindGameObjectWithTag("clone");
 		glow=(Material)Resources.Load("glow");
 		saveNo=1;
 		currentSlot=1;
@@ -825,6 +824,12 @@ public class Save_Worm : MonoBehaviour
 	{
 		isRecord = false;
 		isRecordingFinished = true;
+	}
+	
+	void OnDestroy()
+	{
+		Everyplay.RecordingStarted -= RecordingStarted;
+		Everyplay.RecordingStopped -= RecordingStopped;
 	}	public void SaveToServer()
 	{
 		t = GameObject.FindGameObjectWithTag("test");
@@ -1332,7 +1337,7 @@ public class Save_Worm : MonoBehaviour
 			}
 			// Wait for rendering to complete
 			yield return new WaitForEndOfFrame();
-			Rect trect = new Rect(startPt, theight * 0.15f, twidth*11/20, theight);
+			Rect trect = new Rect(startPt, theight * 0.15f, twidth*11/20, theight*17/20);
 			texture.ReadPixels(trect, 0, 5);
 			texture.Apply();
 			snap = false;
@@ -1400,7 +1405,7 @@ public class Save_Worm : MonoBehaviour
 			slotNo1.GetComponent<TextMesh>().text = "+"+currentSlot;
 		}
 		slotNo.transform.localScale = new Vector3 (1.5f*slot.x,1.5f*slot.y,1.5f*slot.z) ;
-		slotNo1.transform.localScale = new Vector3 (1.5f*slot1.x,1.5f*slot1.y,1.5f*slot.z) ;
+		slotNo1.transform.localScale = new Vector3 (1.5f*slot1.x,1.5f*slot1.y,1.5f*slot1.z) ;
 		yield return new WaitForSeconds(0.58f);
 		plusFlag =false;
 		slotNo.transform.localScale = slot;
@@ -1520,10 +1525,9 @@ public class Save_Worm : MonoBehaviour
 			int j=0;
 			for(int i=0;i<=saveNo;i++)
 			{
-				if(j<RotJoints.Length)
+				for(j=0;j<RotJoints.Length;j++)
 				{
 					saveArray[i].saveRotations[j] = Quaternion.identity;
-					j++;
 				}
 				
 			}

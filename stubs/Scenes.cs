@@ -596,11 +596,12 @@ public static class Scenes
 		return fig;
 	}
 
-	// SaveOld, with the example copies of scenes 6 and 7 switched off under c4, and the object
-	// tagged test that hands frames back to it.
+	// SaveOld, with the example copies of scenes 6 and 7 switched off under c4, scene 2's empty
+	// holder c1, and the object tagged test that hands frames back to it.
 	static void SaveOldScene()
 	{
 		OldEditor("Hip_Joint");
+		Obj("c1", "c1");
 		GameObject c4 = Obj("c4", "c4");
 		for (int i = 1; i <= 3; i++)
 		{

@@ -54,6 +54,9 @@ public class OtherTests
 		Assert.Equal(2, GameObject.Find("Shadow2").layer);
 		ClickIn("prev_off");
 		Assert.Equal(first, hip.position);
+		Host.Wait(0.2f);
+		ClickIn("next_off");
+		Assert.Equal(new Vector3(3, 3, 0), hip.position);
 		ClickIn("save_off");
 		Assert.Equal(2, PlayerPrefs.GetInt("saveNo9"));
 		Assert.Equal(new Vector3(3, 3, 0), PlayerPrefsX.GetVector3Array("p29")[0]);
@@ -69,6 +72,15 @@ public class OtherTests
 		Assert.Equal(first, hip.position);
 		ClickIn("home_off");
 		Assert.Equal("Menu", Application.loadedLevelName);
+
+		old = Old(2);
+		Rect next = Play.Find("next_off");
+		for (int n = 0; n < 100; n++) Host.Click(next.x + 10, next.y + 10);
+		Assert.Equal(97, old.saveNo);
+		Assert.NotNull(GameObject.Find("c1").transform.FindChild("Clone1"));
+		ClickIn("prev_off");
+		Host.Wait(0.2f);
+		Host.Click(next.x + 10, next.y + 10);
 		Play.NoErrors();
 	}
 
@@ -93,6 +105,10 @@ public class OtherTests
 		Assert.Equal(feet[0], At("Lft_Foot_IK"));
 		Assert.Equal(Quaternion.Euler(0, 0, 10), GameObject.Find("Spine_Joint").transform.localRotation);
 		Assert.Equal(feet[1], old.saveArray[2].savePositions[2]);
+		ClickIn("reset_off");
+		ClickIn("next_off");
+		ClickIn("prev_off");
+		Assert.Equal(Quaternion.identity, GameObject.Find("Spine_Joint").transform.localRotation);
 		Play.NoErrors();
 	}
 
@@ -151,10 +167,20 @@ public class OtherTests
 		Assert.Equal(new Vector3(3, 3, 0), hip.position);
 		Assert.True(ghost.activeSelf);
 		Assert.Null(GameObject.Find("Shadow3"));
+		Host.Wait(0.2f);
+		ClickIn("next_off");
+		Assert.Equal(new Vector3(4, 4, 0), hip.position);
+		ClickIn("prev_off");
 		ClickIn("play_off");
 		Host.Wait(0.5f);
 		Assert.Equal(3, ed.currentSlot);
 		Assert.Equal(new Vector3(4, 4, 0), hip.position);
+		Rect next = Play.Find("next_off");
+		for (int n = 0; n < 100; n++) Host.Click(next.x + 10, next.y + 10);
+		Assert.Equal(97, ed.saveNo);
+		ClickIn("prev_off");
+		Host.Wait(0.2f);
+		Host.Click(next.x + 10, next.y + 10);
 		Play.NoErrors();
 	}
 }

@@ -42,9 +42,11 @@ namespace UnityEngine
 		public static void LoadPrefs(string path) { PlayerPrefs.Load(path); }
 		public static void SavePrefs(string path) { PlayerPrefs.Save(path); }
 
-		// The old scene goes and the named one is built; its Start methods run in the next frame.
+		// The old scene's behaviours get OnDestroy and go, and the named one is built; its Start
+		// methods run in the next frame.
 		public static void Load(string scene)
 		{
+			foreach (MonoBehaviour b in Behaviours()) Call(b, "OnDestroy");
 			Scene.Clear();
 			Coroutines.Clear();
 			Application.loadedLevelName = scene;
