@@ -78,17 +78,17 @@ public class Menu : MonoBehaviour{
 		
 		IAP.transform.parent.gameObject.SetActive(false);
 		
-		Vector3 r = Vector3.one;
-		Vector3 ar2 = BGcam.ScreenToWorldPoint(new Vector3(Screen.width,Screen.height,0));
-		r.x = 0.8f * ar2.x / IAP.GetComponent<SpriteRenderer>().renderer.bounds.size.x ;
-		r.y = r.x;
-		IAP.transform.localScale = r ;
-		while(ar2.y <= IAP.renderer.bounds.max.y)
+		Vector3 rescale = Vector3.one;
+		Vector3 extent = BGcam.ScreenToWorldPoint(new Vector3(Screen.width,Screen.height,0));
+		rescale.x = 0.8f * extent.x / IAP.GetComponent<SpriteRenderer>().renderer.bounds.size.x ;
+		rescale.y = rescale.x;
+		IAP.transform.localScale = rescale ;
+		while(extent.y <= IAP.renderer.bounds.max.y)
 		{
 			Debug.Log("rescaling");
-			r.x -= 0.055f ;
-			r.y = r.x ;
-			IAP.transform.localScale = r;
+			rescale.x -= 0.055f ;
+			rescale.y = rescale.x ;
+			IAP.transform.localScale = rescale;
 		}
 		
 		
@@ -195,11 +195,11 @@ public class Menu : MonoBehaviour{
 		dummy.SetActive(false);
 		
 		
-		r = Vector3.one;
-		r.z = 1.0f;
-		r.x = 2.03f * ar2.x / BG.GetComponent("SpriteRenderer").renderer.bounds.size.x ;
-		r.y = 2.04f * ar2.y / BG.GetComponent("SpriteRenderer").renderer.bounds.size.y ;
-		BG.transform.localScale = r ;
+		rescale = Vector3.one;
+		rescale.z = 1.0f;
+		rescale.x = 2.03f * extent.x / BG.GetComponent("SpriteRenderer").renderer.bounds.size.x ;
+		rescale.y = 2.04f * extent.y / BG.GetComponent("SpriteRenderer").renderer.bounds.size.y ;
+		BG.transform.localScale = rescale ;
 		
 		StartCoroutine(menuLoad());                            
 	}

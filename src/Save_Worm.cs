@@ -2558,7 +2558,7 @@ public class Save_Worm : MonoBehaviour
 	
 	public void NextFrame()
 	{
-		bool variab = false;
+		bool limitReached = false;
 		bool lastFrameDel = false;
 		d = (360f/saveNo)*currentSlot;
 		d = 360-d;
@@ -2601,7 +2601,7 @@ public class Save_Worm : MonoBehaviour
 					warn.GetComponent<SpriteRenderer>().sortingLayerID = 1;
 					StartCoroutine("warningWait");
 				}
-				variab = true;
+				limitReached = true;
 			}
 			else
 			{
@@ -2611,7 +2611,7 @@ public class Save_Worm : MonoBehaviour
 				d = (360f/saveNo)*currentSlot;
 				d = 360-d;
 				shuttleJog.transform.localEulerAngles = new Vector3(shuttleJog.transform.eulerAngles.x,shuttleJog.transform.eulerAngles.y,d);
-				variab = false;
+				limitReached = false;
 			}
 		}
 		if(saveNo == maxFrame)
@@ -2651,7 +2651,7 @@ public class Save_Worm : MonoBehaviour
 		{
 			if( saveFlag || shadowObj[saveNo+1]==null)
 			{
-				if(!variab)
+				if(!limitReached)
 				{
 					if(shadowObj[currentSlot]==null)
 					{
