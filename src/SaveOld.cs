@@ -398,10 +398,10 @@ public class SaveOld : MonoBehaviour
             for (int k = 1; k <= saveNo; k++)
             {
 
-                string tempk = k.ToString() + sceneNo.ToString();
+                string frameKey = k.ToString() + sceneNo.ToString();
 
-                saveArray[k].savePositions = PlayerPrefsX.GetVector3Array("p" + tempk);
-                saveArray[k].saveRotations = PlayerPrefsX.GetQuaternionArray("r" + tempk);
+                saveArray[k].savePositions = PlayerPrefsX.GetVector3Array("p" + frameKey);
+                saveArray[k].saveRotations = PlayerPrefsX.GetQuaternionArray("r" + frameKey);
             }
 
             load(currentSlot);
@@ -491,14 +491,14 @@ public class SaveOld : MonoBehaviour
 
             for (int k = 1; k <= saveNo; k++)
             {
-                string tempk = k.ToString() + sceneNo.ToString();
+                string frameKey = k.ToString() + sceneNo.ToString();
 
-                if (PlayerPrefsX.SetVector3Array("p" + tempk, saveArray[k].savePositions))
+                if (PlayerPrefsX.SetVector3Array("p" + frameKey, saveArray[k].savePositions))
                 {
                     Debug.Log("true" + k);
                 }
 
-                if (PlayerPrefsX.SetQuaternionArray("r" + tempk, saveArray[k].saveRotations))
+                if (PlayerPrefsX.SetQuaternionArray("r" + frameKey, saveArray[k].saveRotations))
                 {
                     Debug.Log("true1" + k);
                 }

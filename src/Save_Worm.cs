@@ -1437,12 +1437,12 @@ public class Save_Worm : MonoBehaviour
 			#region LoadFrames
 			for(int i =1;i<=saveNo+1;i++)
 			{
-				string temp12 = i.ToString()+sceneNo.ToString();
-				saveArray[i].savePositions = PlayerPrefsX.GetVector3Array("p"+temp12);
-				saveArray[i].saveIKRotation = PlayerPrefsX.GetQuaternion("ir"+temp12);
-				saveArray[i].saveRotations = PlayerPrefsX.GetQuaternionArray("r"+temp12);
-				saveArray[i].tsavePositions = PlayerPrefsX.GetVector3Array("tp"+temp12);
-				saveArray[i].tsaveRotations = PlayerPrefsX.GetQuaternionArray("tr"+temp12);
+				string frameKey = i.ToString()+sceneNo.ToString();
+				saveArray[i].savePositions = PlayerPrefsX.GetVector3Array("p"+frameKey);
+				saveArray[i].saveIKRotation = PlayerPrefsX.GetQuaternion("ir"+frameKey);
+				saveArray[i].saveRotations = PlayerPrefsX.GetQuaternionArray("r"+frameKey);
+				saveArray[i].tsavePositions = PlayerPrefsX.GetVector3Array("tp"+frameKey);
+				saveArray[i].tsaveRotations = PlayerPrefsX.GetQuaternionArray("tr"+frameKey);
 			}
 			
 			for(int i =1;i<=saveNo+1&&i!=maxFrame+1;i++)
@@ -2117,25 +2117,25 @@ public class Save_Worm : MonoBehaviour
 					//save all the frames
 					for(int i =1;i<=saveNo+1;i++)
 					{
-						string temp =i.ToString()+sceneNo.ToString();
-						if(PlayerPrefsX.SetVector3Array("p"+temp,saveArray[i].savePositions))
+						string frameKey =i.ToString()+sceneNo.ToString();
+						if(PlayerPrefsX.SetVector3Array("p"+frameKey,saveArray[i].savePositions))
 						{
 							Debug.Log("true"+i);
 						}
-						if(PlayerPrefsX.SetQuaternion("ir"+temp,saveArray[i].saveIKRotation))
+						if(PlayerPrefsX.SetQuaternion("ir"+frameKey,saveArray[i].saveIKRotation))
 						{
 							Debug.Log("true1"+i);
 						}
-						if(PlayerPrefsX.SetQuaternionArray("r"+temp,saveArray[i].saveRotations))
+						if(PlayerPrefsX.SetQuaternionArray("r"+frameKey,saveArray[i].saveRotations))
 						{
 							Debug.Log("true2"+i);
 						}
 						
-						if(PlayerPrefsX.SetVector3Array("tp"+temp,saveArray[i].tsavePositions))
+						if(PlayerPrefsX.SetVector3Array("tp"+frameKey,saveArray[i].tsavePositions))
 						{
 							Debug.Log("true3"+i);
 						}
-						if(PlayerPrefsX.SetQuaternionArray("tr"+temp,saveArray[i].tsaveRotations))
+						if(PlayerPrefsX.SetQuaternionArray("tr"+frameKey,saveArray[i].tsaveRotations))
 						{
 							Debug.Log("true4"+i);
 						}
@@ -2179,10 +2179,10 @@ public class Save_Worm : MonoBehaviour
 					currentSlot = 1;
 					for(int i =1;i<=saveNo+1;i++)
 					{
-						string temp =i.ToString()+sceneNo.ToString();
-						saveArray[i].savePositions = PlayerPrefsX.GetVector3Array("p"+temp);
-						saveArray[i].saveIKRotation = PlayerPrefsX.GetQuaternion("ir"+temp);
-						saveArray[i].saveRotations = PlayerPrefsX.GetQuaternionArray("r"+temp);
+						string frameKey =i.ToString()+sceneNo.ToString();
+						saveArray[i].savePositions = PlayerPrefsX.GetVector3Array("p"+frameKey);
+						saveArray[i].saveIKRotation = PlayerPrefsX.GetQuaternion("ir"+frameKey);
+						saveArray[i].saveRotations = PlayerPrefsX.GetQuaternionArray("r"+frameKey);
 					}
 					load (currentSlot);
 				}
