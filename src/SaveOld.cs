@@ -249,27 +249,27 @@ public class SaveOld : MonoBehaviour
                 if (u < IKobjects.Length)
                 {
 
-                    if ((g.name).Equals("Lft_Foot_IK"))
+                    if (g.name.Equals("Lft_Foot_IK"))
                     {
                         saveArray[h + 1].savePositions[u] =bipedIKtemp.solvers.leftFoot.IKPosition;
                     }
-                    else if ((g.name).Equals("Lft_Hand_IK"))
+                    else if (g.name.Equals("Lft_Hand_IK"))
                     {
                         saveArray[h + 1].savePositions[u] = bipedIKtemp.solvers.leftHand.IKPosition;
                     }
-                    else if ((g.name).Equals("Rght_Foot_IK"))
+                    else if (g.name.Equals("Rght_Foot_IK"))
                     {
                         saveArray[h + 1].savePositions[u] = bipedIKtemp.solvers.rightFoot.IKPosition;
                     }
-                    else if ((g.name).Equals("Rght_Hand_IK"))
+                    else if (g.name.Equals("Rght_Hand_IK"))
                     {
                         saveArray[h + 1].savePositions[u] = bipedIKtemp.solvers.rightHand.IKPosition;
                     }
-                    else if ((g.name).Equals("Hip_IK"))
+                    else if (g.name.Equals("Hip_IK"))
                     {
                         saveArray[h + 1].savePositions[u] =bipedIKtemp.solvers.pelvis.positionConstraint.position;
                     }
-                    else if ((g.name).Equals("Neck_IK"))
+                    else if (g.name.Equals("Neck_IK"))
                     {
                         saveArray[h + 1].savePositions[u] =bipedIKtemp.solvers.spine.IKPosition;
                     }
@@ -322,8 +322,8 @@ public class SaveOld : MonoBehaviour
 
     public IEnumerator loadShadow()
     {
-        shadowObj[0] = (GameObject)Instantiate(TheObject, (TheObject).transform.position, (TheObject).transform.rotation);
-        shadowObj[0].name = ("Shadow" + 0);
+        shadowObj[0] = (GameObject)Instantiate(TheObject, TheObject.transform.position, TheObject.transform.rotation);
+        shadowObj[0].name = "Shadow" + 0;
 
 
         for (int k = 1; k <= saveNo; k++)
@@ -340,8 +340,8 @@ public class SaveOld : MonoBehaviour
                 if (shadowObj[currentSlot] != null)
                     Destroy(shadowObj[currentSlot]);
 
-                shadowObj[currentSlot] = (GameObject)Instantiate(TheObject, (TheObject).transform.position, (TheObject).transform.rotation);
-                shadowObj[currentSlot].name = ("Shadow" + currentSlot);
+                shadowObj[currentSlot] = (GameObject)Instantiate(TheObject, TheObject.transform.position, TheObject.transform.rotation);
+                shadowObj[currentSlot].name = "Shadow" + currentSlot;
                 shadowObj[currentSlot].tag = "Shadow";
 
 
@@ -351,10 +351,10 @@ public class SaveOld : MonoBehaviour
                 {
                     if (child.name != "Full_Body_Joint")
                     {
-                        Color c = (child).renderer.material.color;
+                        Color c = child.renderer.material.color;
                         c.a = 0.2f;
-                        (child).renderer.material.color = c;
-                        (child).renderer.material.shader = shader2;
+                        child.renderer.material.color = c;
+                        child.renderer.material.shader = shader2;
 
                     }
                 }
@@ -512,7 +512,7 @@ public class SaveOld : MonoBehaviour
             Debug.Log("what the fuck");
         }
 
-        if (GUI.Button(new Rect(-100, -150, Screen.width / 7, Screen.height / 20), ("Load")))
+        if (GUI.Button(new Rect(-100, -150, Screen.width / 7, Screen.height / 20), "Load"))
         {
         }
 
@@ -611,9 +611,9 @@ public class SaveOld : MonoBehaviour
                 shadowObj[currentSlot].SetActive(true);
 
 
-            player[saveNo] = (GameObject)Instantiate(TheObject, (TheObject).transform.position, (TheObject).transform.rotation);
+            player[saveNo] = (GameObject)Instantiate(TheObject, TheObject.transform.position, TheObject.transform.rotation);
             player[saveNo].name = "Clone" + (saveNo - 1);
-            player[saveNo].transform.parent = (cl.transform);
+            player[saveNo].transform.parent = cl.transform;
             player[saveNo].SetActive(false);
 
             if (currentSlot >= 2)
@@ -621,8 +621,8 @@ public class SaveOld : MonoBehaviour
                 if (shadowObj[currentSlot] != null)
                     Destroy(shadowObj[currentSlot]);
 
-                shadowObj[currentSlot] = (GameObject)Instantiate(TheObject, (TheObject).transform.position, (TheObject).transform.rotation);
-                shadowObj[currentSlot].name = ("Shadow" + currentSlot);
+                shadowObj[currentSlot] = (GameObject)Instantiate(TheObject, TheObject.transform.position, TheObject.transform.rotation);
+                shadowObj[currentSlot].name = "Shadow" + currentSlot;
                 shadowObj[currentSlot].tag = "Shadow";
 
 
@@ -632,10 +632,10 @@ public class SaveOld : MonoBehaviour
                 {
                     if (child.name != "Hip_Joint")
                     {
-                        Color c = (child).renderer.material.color;
+                        Color c = child.renderer.material.color;
                         c.a = 0.2f;
-                        (child).renderer.material.color = c;
-                        (child).renderer.material.shader = shader2;
+                        child.renderer.material.color = c;
+                        child.renderer.material.shader = shader2;
 
                     }
                 }
@@ -656,8 +656,8 @@ public class SaveOld : MonoBehaviour
         }
 
 
-        slotNo.guiText.text = ("Frame:" + currentSlot.ToString() + "/" + saveNo);
-        maxSlot.guiText.text = ("Total Frames:" + saveNo.ToString());
+        slotNo.guiText.text = "Frame:" + currentSlot.ToString() + "/" + saveNo;
+        maxSlot.guiText.text = "Total Frames:" + saveNo.ToString();
 
 
     }
@@ -666,8 +666,8 @@ public class SaveOld : MonoBehaviour
     public void createShadow(int savePos)
     {
 
-        shadowObj[savePos] = (GameObject)Instantiate(TheObject, (TheObject).transform.position, (TheObject).transform.rotation);
-        shadowObj[savePos].name = ("Shadow" + saveNo);
+        shadowObj[savePos] = (GameObject)Instantiate(TheObject, TheObject.transform.position, TheObject.transform.rotation);
+        shadowObj[savePos].name = "Shadow" + saveNo;
 
 
         shader2 = Shader.Find("Sprites/Diffuse");
@@ -676,10 +676,10 @@ public class SaveOld : MonoBehaviour
         {
             if (child.name != "Hip_Joint")
             {
-                Color c = (child).renderer.material.color;
+                Color c = child.renderer.material.color;
                 c.a = 0.2f;
-                (child).renderer.material.color = c;
-                (child).renderer.material.shader = shader2;
+                child.renderer.material.color = c;
+                child.renderer.material.shader = shader2;
 
             }
         }
@@ -731,28 +731,28 @@ public class SaveOld : MonoBehaviour
 
             r.transform.position = saveArray[savePos].savePositions[k];
            
-            if ((r.name).Equals("Lft_Foot_IK"))
+            if (r.name.Equals("Lft_Foot_IK"))
             {
                 bipedIK.solvers.leftFoot.IKPosition = saveArray[savePos].savePositions[k];
                 Debug.Log("lft foot ik:" + saveArray[savePos].savePositions[k]);
             }
-            else if ((r.name).Equals("Lft_Hand_IK"))
+            else if (r.name.Equals("Lft_Hand_IK"))
             {
                 bipedIK.solvers.leftHand.IKPosition = saveArray[savePos].savePositions[k];
             }
-            else if ((r.name).Equals("Rght_Foot_IK"))
+            else if (r.name.Equals("Rght_Foot_IK"))
             {
                 bipedIK.solvers.rightFoot.IKPosition = saveArray[savePos].savePositions[k];
             }
-            else if ((r.name).Equals("Rght_Hand_IK"))
+            else if (r.name.Equals("Rght_Hand_IK"))
             {
                 bipedIK.solvers.rightHand.IKPosition = saveArray[savePos].savePositions[k];
             }
-            else if ((r.name).Equals("Hip_IK"))
+            else if (r.name.Equals("Hip_IK"))
             {
                 bipedIK.solvers.pelvis.positionConstraint.position = saveArray[savePos].savePositions[k];
             }
-            else if ((r.name).Equals("Neck_IK"))
+            else if (r.name.Equals("Neck_IK"))
             {
                 bipedIK.solvers.spine.IKPosition = saveArray[savePos].savePositions[k];
             }
@@ -774,8 +774,8 @@ public class SaveOld : MonoBehaviour
             SaveToTimeline(saveNo);
             currentSlot = saveNo;
 
-            slotNo.guiText.text = ("Frame:" + currentSlot.ToString() + "/" + saveNo);
-            maxSlot.guiText.text = ("Total Frames:" + saveNo.ToString());
+            slotNo.guiText.text = "Frame:" + currentSlot.ToString() + "/" + saveNo;
+            maxSlot.guiText.text = "Total Frames:" + saveNo.ToString();
 
         }
         else
