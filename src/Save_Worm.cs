@@ -1640,10 +1640,8 @@ public class Save_Worm : MonoBehaviour
 		{
 			charName = "robot";
 		}
-		string cn = "Example Studio";
-		string an = "Animate Me! 3D Animation For Kids";
-		Everyplay.SetMetadata("companyName", cn);
-		Everyplay.SetMetadata("app", an);
+		Everyplay.SetMetadata("companyName", "Example Studio");
+		Everyplay.SetMetadata("app", "Animate Me! 3D Animation For Kids");
 		Everyplay.SetMetadata("character", charName);
 		Everyplay.SetMetadata("frames", saveNo);
 		yield return new WaitForSeconds(0.1f);
